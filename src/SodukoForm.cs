@@ -781,7 +781,7 @@ namespace AldaLia
             // 
             // labelGuessing
             // 
-            this.labelGuessing.Location = new System.Drawing.Point(88, 136);
+            this.labelGuessing.Location = new System.Drawing.Point(88, 256);
             this.labelGuessing.Size = new System.Drawing.Size(72, 16);
             this.labelGuessing.Text = "GUESSING...";
             // 
@@ -960,9 +960,9 @@ namespace AldaLia
                 if (this.SodukoControls[ligne , col].Value != 0)
                 {
                     this.SodukoControls[ligne, col].Annotations = this.SodukoControls[ligne, col].Value.ToString();
+                    this.SodukoControls[8 - ligne, 8 - col].Annotations = this.SodukoControls[8 - ligne, 8 - col].Value.ToString();
                     this.SodukoControls[ligne, col].Value = 0;
                     this.SodukoControls[ligne, col].Enabled = true;
-                    this.SodukoControls[8 - ligne, 8 - col].Annotations = this.SodukoControls[8 - ligne, 8 - col].Value.ToString();
                     this.SodukoControls[8 - ligne, 8 - col].Value = 0;
                     this.SodukoControls[ligne , col ].Enabled = true;
                     cpt += 2;
@@ -1129,9 +1129,24 @@ namespace AldaLia
 
 
 
+        /// <summary>
+        /// Lays the cells out with the first index as the x offset, straight on the form, since
+        /// each cell casts its Parent to SodukoForm; 9 tiles of 27 leave the status colour showing.
+        /// </summary>
         private void SodukoForm_Load(object sender, EventArgs e)
         {
-
+            sizeTile = new Size(27, 27);
+            for (int i = 0; i < Level; i++)
+            {
+                for (int j = 0; j < Level; j++)
+                {
+                    SodukoControls[i, j] = new SodukoElement(i, j);
+                    SodukoControls[i, j].Location = new Point(i * sizeTile.Width, j * sizeTile.Height);
+                    SodukoControls[i, j].Size = sizeTile;
+                    this.Controls.Add(SodukoControls[i, j]);
+                }
+            }
+            LoadFromArray(SodukoControls);
         }
 
         private void miNE_Click(object sender, EventArgs e)

@@ -103,6 +103,58 @@ namespace AldaLia
         }
 
 
+        /// <summary>
+        /// Along each line (first index fixed), a digit that only one empty cell can still take is
+        /// written there. The pass ends at the first fill, so the caller refreshes the candidates
+        /// before the next one. Returns false when nothing was filled.
+        /// </summary>
+        private bool EliminateUniqueForLine()
+        {
+            for (int ligne = 0; ligne < DIMENSION; ligne++)
+                for (int valeur = 0; valeur < DIMENSION; valeur++)
+                {
+                    int nb = 0, pos = -1;
+                    for (int col = 0; col < DIMENSION; col++)
+                        if (matrix[ligne, col].Value == 0 && matrix[ligne, col].ExistValue[valeur] != 0)
+                        {
+                            nb++;
+                            pos = col;
+                        }
+                    if (nb == 1)
+                    {
+                        matrix[ligne, pos].Value = valeur + 1;
+                        matrix[ligne, pos].LevelGuessed = CurrentGuessLevel;
+                        return true;
+                    }
+                }
+            return false;
+        }
+
+        /// <summary>
+        /// Same pass as EliminateUniqueForLine, along the second index.
+        /// </summary>
+        private bool EliminateUniqueForCol()
+        {
+            for (int col = 0; col < DIMENSION; col++)
+                for (int valeur = 0; valeur < DIMENSION; valeur++)
+                {
+                    int nb = 0, pos = -1;
+                    for (int ligne = 0; ligne < DIMENSION; ligne++)
+                        if (matrix[ligne, col].Value == 0 && matrix[ligne, col].ExistValue[valeur] != 0)
+                        {
+                            nb++;
+                            pos = ligne;
+                        }
+                    if (nb == 1)
+                    {
+                        matrix[pos, col].Value = valeur + 1;
+                        matrix[pos, col].LevelGuessed = CurrentGuessLevel;
+                        return true;
+                    }
+                }
+            return false;
+        }
+
         private bool EliminateUniqueForRectangle()
         {
             return false;
