@@ -105,29 +105,11 @@ namespace AldaLia
 
         /// <summary>
         /// Along each line (first index fixed), a digit that only one empty cell can still take is
-        /// written there. The pass ends at the first fill, so the caller refreshes the candidates
-        /// before the next one. Returns false when nothing was filled.
+        /// written there. Returns false when nothing was filled.
         /// </summary>
         private bool EliminateUniqueForLine()
         {
-            for (int ligne = 0; ligne < DIMENSION; ligne++)
-                for (int valeur = 0; valeur < DIMENSION; valeur++)
-                {
-                    int nb = 0, pos = -1;
-                    for (int col = 0; col < DIMENSION; col++)
-                        if (matrix[ligne, col].Value == 0 && matrix[ligne, col].ExistValue[valeur] != 0)
-                        {
-                            nb++;
-                            pos = col;
-                        }
-                    if (nb == 1)
-                    {
-                        matrix[ligne, pos].Value = valeur + 1;
-                        matrix[ligne, pos].LevelGuessed = CurrentGuessLevel;
-                        return true;
-                    }
-                }
-            return false;
+            return EliminateUniqueAlong(true);
         }
 
         /// <summary>
@@ -135,20 +117,33 @@ namespace AldaLia
         /// </summary>
         private bool EliminateUniqueForCol()
         {
-            for (int col = 0; col < DIMENSION; col++)
+            return EliminateUniqueAlong(false);
+        }
+
+        /// <summary>
+        /// The pass ends at the first fill, so the caller refreshes the candidates before the next
+        /// one. The cell takes the current guess level, so a failed guess undoes it.
+        /// </summary>
+        private bool EliminateUniqueAlong(bool ligne)
+        {
+            for (int index = 0; index < DIMENSION; index++)
                 for (int valeur = 0; valeur < DIMENSION; valeur++)
                 {
-                    int nb = 0, pos = -1;
-                    for (int ligne = 0; ligne < DIMENSION; ligne++)
-                        if (matrix[ligne, col].Value == 0 && matrix[ligne, col].ExistValue[valeur] != 0)
+                    int nb = 0;
+                    SodukoUnit found = null;
+                    for (int pos = 0; pos < DIMENSION; pos++)
+                    {
+                        SodukoUnit u = ligne ? matrix[index, pos] : matrix[pos, index];
+                        if (u.Value == 0 && u.ExistValue[valeur] != 0)
                         {
                             nb++;
-                            pos = ligne;
+                            found = u;
                         }
+                    }
                     if (nb == 1)
                     {
-                        matrix[pos, col].Value = valeur + 1;
-                        matrix[pos, col].LevelGuessed = CurrentGuessLevel;
+                        found.Value = valeur + 1;
+                        found.LevelGuessed = CurrentGuessLevel;
                         return true;
                     }
                 }
