@@ -216,9 +216,9 @@ namespace AldaLia
                         }
                         if (it.Enabled)
                         {
-                            if (!this.CheckRectangle(ligne, col, i))
+                            if (!this.CheckRectangle(ligne, col, i, false))
                             {
-                                it.Enabled = false;
+                                it.Enabled = this.CheckRectangle(ligne, col, i, true);
                                 it.Checked = true;
                             }
                         }
@@ -241,11 +241,12 @@ namespace AldaLia
             }
         }
         /// <summary>
-        /// Returns false if _value sits elsewhere in the 3x3 box. Cells that share the line or the
-        /// other line with the target are skipped, because ShowPopup has already checked those.
+        /// Returns false if _value sits elsewhere in the 3x3 box, in a fixed clue only when _clues
+        /// is true. Cells that share the line or the other line with the target are skipped,
+        /// because ShowPopup has already checked those.
         /// Example: target (4,7) gives a box covering 3..5 by 6..8.
         /// </summary>
-        private bool CheckRectangle(int ligne, int col, int _value)
+        private bool CheckRectangle(int ligne, int col, int _value, bool _clues)
         {
             int l = ligne / 3;
             int c = col / 3;
@@ -255,7 +256,7 @@ namespace AldaLia
                 {
                     if (i != ligne && j != col)
                     {
-                        if (SodukoControls[i, j].Value == _value)
+                        if (SodukoControls[i, j].Value == _value && !(_clues && SodukoControls[i, j].Enabled))
                         {
                             return false;
                         }

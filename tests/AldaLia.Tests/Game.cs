@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -8,10 +11,13 @@ using Xunit;
 namespace AldaLia.Tests
 {
     /// <summary>
-    /// Starts the main window as the program does and reaches its grid and menu.
+    /// Starts the main window as the program does, reaches its grid and menu, and answers the
+    /// popups and message boxes that a job opens.
     /// </summary>
     static class Game
     {
+        const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
         public static SodukoForm Start()
         {
             var form = new SodukoForm();
@@ -21,20 +27,63 @@ namespace AldaLia.Tests
 
         public static SodukoElement[,] Grid(SodukoForm form)
         {
-            return (SodukoElement[,])typeof(SodukoForm).GetField("SodukoControls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return (SodukoElement[,])typeof(SodukoForm).GetField("SodukoControls", Hidden).GetValue(form);
         }
 
-        public static MenuItem Item(SodukoForm form, params string[] path)
+        public static Color Status(SodukoForm form)
         {
-            Menu menu = form.Menu;
-            foreach (string text in path)
-                menu = menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text);
-            return (MenuItem)menu;
+            return ((SolidBrush)typeof(SodukoForm).GetField("mySB", Hidden).GetValue(form)).Color;
         }
 
         public static void Click(SodukoForm form, params string[] path)
         {
-            Item(form, path).PerformClick();
+            Menu menu = form.Menu;
+            foreach (string text in path)
+                menu = menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text);
+            ((MenuItem)menu).PerformClick();
+        }
+
+        /// <summary>A click on the cell, as the mouse gives it.</summary>
+        public static void Tap(SodukoElement cell)
+        {
+            typeof(Control).GetMethod("OnClick", Hidden).Invoke(cell, new object[] { EventArgs.Empty });
+        }
+
+        public static Action<Menu> Pick(string text)
+        {
+            return menu => menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text).PerformClick();
+        }
+
+        /// <summary>
+        /// Runs job and, while it runs, closes each popup menu that the form opens, taking the
+        /// next step on it, and closes each message box. Returns the messages shown; fails when the
+        /// popups opened are not one a step. Mono reaches a shown popup only through the form's
+        /// menu tracker.
+        /// </summary>
+        public static List<string> Answer(SodukoForm form, Action job, params Action<Menu>[] steps)
+        {
+            var messages = new List<string>();
+            int next = 0;
+            bool done = false;
+            Action tick = () =>
+            {
+                if (done) return;
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                {
+                    messages.Add((string)box.GetType().GetField("msgbox_text", Hidden)?.GetValue(box));
+                    box.Close();
+                }
+                object tracker = typeof(Control).GetProperty("ActiveTracker", Hidden).GetValue(form);
+                if (tracker == null) return;
+                var menu = (Menu)tracker.GetType().GetField("TopMenu", Hidden).GetValue(tracker);
+                tracker.GetType().GetMethod("Deactivate", Hidden, null, Type.EmptyTypes, null).Invoke(tracker, null);
+                if (next++ < steps.Length) steps[next - 1](menu);
+            };
+            using (new System.Threading.Timer(_ => { try { form.BeginInvoke(tick); } catch (InvalidOperationException) { } }, null, 100, 100))
+                job();
+            done = true;
+            Assert.Equal(steps.Length, next);
+            return messages;
         }
 
         public static int[] Values(SodukoElement[,] grid)
