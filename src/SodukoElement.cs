@@ -35,9 +35,10 @@ namespace AldaLia
 			{
 				_font= new Font("Arial",10,FontStyle.Bold);
 				if (Enabled)
-					_g.DrawString(Value.ToString(),_font,new SolidBrush(Color.Green),ClientRectangle.Width/2-5,ClientRectangle.Height/2-7);
+					_g.DrawString(Value.ToString(),_font,Brushes.Green,ClientRectangle.Width/2-5,ClientRectangle.Height/2-7);
 				else
-					_g.DrawString(Value.ToString(),_font,new SolidBrush(Color.Red),ClientRectangle.Width/2-5,ClientRectangle.Height/2-7);
+					_g.DrawString(Value.ToString(),_font,Brushes.Red,ClientRectangle.Width/2-5,ClientRectangle.Height/2-7);
+				_font.Dispose();
 			}
 			else
 				if (FAnnotations != "")
@@ -45,24 +46,25 @@ namespace AldaLia
 				// Notes are read as single characters at even positions, so "1,2,3,4" puts 1, 2, 3
 				// and 4 in the four corners; positions past 6 are not drawn.
 				_font= new Font("Arial",8,FontStyle.Bold);
-				_g.DrawString(FAnnotations.Substring(0,1),_font,new SolidBrush(Color.Blue),5,0);
+				_g.DrawString(FAnnotations.Substring(0,1),_font,Brushes.Blue,5,0);
 				if (FAnnotations.Length > 2) 
 				{
-					_g.DrawString(FAnnotations.Substring(2,1),_font,new SolidBrush(Color.Blue),ClientRectangle.Width-10,0);
+					_g.DrawString(FAnnotations.Substring(2,1),_font,Brushes.Blue,ClientRectangle.Width-10,0);
 				}
 				
 				if (FAnnotations.Length > 4)
 				{
-					_g.DrawString(FAnnotations.Substring(4,1),_font,new SolidBrush(Color.Blue),5,ClientRectangle.Height - 14);
+					_g.DrawString(FAnnotations.Substring(4,1),_font,Brushes.Blue,5,ClientRectangle.Height - 14);
 				}
 				
 				if (FAnnotations.Length > 6)
 				{
-					_g.DrawString(FAnnotations.Substring(6,1),_font,new SolidBrush(Color.Blue),ClientRectangle.Width-10,ClientRectangle.Height-14);
+					_g.DrawString(FAnnotations.Substring(6,1),_font,Brushes.Blue,ClientRectangle.Width-10,ClientRectangle.Height-14);
 				}
+				_font.Dispose();
 			}
 
-			_g.FillPolygon(new SolidBrush(SystemColors.ControlLightLight),
+			_g.FillPolygon(SystemBrushes.ControlLightLight,
 				new Point[]{new Point(0,_h),
 							   new Point(0,0),
 							   new Point(_w,0),
@@ -70,7 +72,7 @@ namespace AldaLia
 							   new Point(_border_width,_border),
 							   new Point(_border_width,_h-_border)});
 
-			_g.FillPolygon(new SolidBrush(SystemColors.ControlDark),
+			_g.FillPolygon(SystemBrushes.ControlDark,
 				new Point[]{new Point(_w,0),
 							   new Point(_w,_h),
 							   new Point(0,_h),
@@ -83,7 +85,7 @@ namespace AldaLia
 			if (((FLigne + 1 ) %3 == 0 ) && (FLigne != 8))
 			{
 				//ii dau bold
-				_g.FillPolygon(new SolidBrush(Color.Blue),
+				_g.FillPolygon(Brushes.Blue,
 					new Point[]{new Point(_w,0),
 								   new Point(_w,_h),
 								   new Point(_w-_border_width,_h),
@@ -95,7 +97,7 @@ namespace AldaLia
 			if (((FCol+1) % 3 == 0)  && (FCol != 8))
 			{
 				//ii dau bold
-				_g.FillPolygon(new SolidBrush(Color.Blue),
+				_g.FillPolygon(Brushes.Blue,
 					new Point[]{new Point(_w,_h),
 								   new Point(0,_h),
 								   new Point(0,_h-_border),

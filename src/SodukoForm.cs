@@ -334,6 +334,7 @@ namespace AldaLia
         public void ChoiceClick(Object Sender, EventArgs e)
         {
             MenuItem it = (MenuItem)Sender;
+            int ligne = ligneclick, col = colclick;
             try
             {
                 try
@@ -358,13 +359,13 @@ namespace AldaLia
                         {
                             if (mySB.Color.Equals(Color.Red))
                             {
-                                mySB = new SolidBrush(Color.Blue);
+                                mySB.Color = Color.Blue;
                                 this.Invalidate();
                             }
                         }
                         else if (mySB.Color.Equals(Color.Blue))
                         {
-                            mySB = new SolidBrush(Color.Red);
+                            mySB.Color = Color.Red;
                             this.Invalidate();
                         }
                     }
@@ -377,7 +378,7 @@ namespace AldaLia
             }
             catch
             {
-                SodukoControls[ligneclick, colclick].Value = 0;
+                SodukoControls[ligne, col].Value = 0;
             }
         }
 
@@ -514,7 +515,7 @@ namespace AldaLia
                     // An empty file name falls back to the autosave file that MenuExit writes.
                     if (openFileDialog1.FileName == "")
                     {
-                        xml.LoadData("okudos.xml", SodukoControls);
+                        xml.LoadData(curdir + "\\okudos.xml", SodukoControls);
                     }
                     else
                     {
@@ -541,7 +542,7 @@ namespace AldaLia
             {
                 XMLDataWriter xml = new XMLDataWriter();
                 this.ResetItems();
-                xml.LoadData("okudos.xml", SodukoControls);
+                xml.LoadData(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName) + "\\okudos.xml", SodukoControls);
             }
             catch (Exception c)
             {
@@ -875,8 +876,8 @@ namespace AldaLia
                         int pos = 0;
                         do
                         {
-                            val = rnd.Next(1, 9);
-                            pos = rnd.Next(0, 8);
+                            val = rnd.Next(1, 10);
+                            pos = rnd.Next(0, 9);
                         } while (!ValueOK(i, val, pos));
                     }
                 }
@@ -956,8 +957,8 @@ namespace AldaLia
             int cpt = 0;
             do
             {
-                ligne = rnd.Next(0,8);
-                col = rnd.Next(0, 8);
+                ligne = rnd.Next(0,9);
+                col = rnd.Next(0, 9);
                 if (this.SodukoControls[ligne , col].Value != 0)
                 {
                     this.SodukoControls[ligne, col].Annotations = this.SodukoControls[ligne, col].Value.ToString();
@@ -965,7 +966,7 @@ namespace AldaLia
                     this.SodukoControls[ligne, col].Value = 0;
                     this.SodukoControls[ligne, col].Enabled = true;
                     this.SodukoControls[8 - ligne, 8 - col].Value = 0;
-                    this.SodukoControls[ligne , col ].Enabled = true;
+                    this.SodukoControls[8 - ligne, 8 - col].Enabled = true;
                     cpt += 2;
                     if (cpt >= nbcels) break;
                 }
@@ -982,16 +983,16 @@ namespace AldaLia
             Random rnd = new Random();
             do
             {
-                ligne = rnd.Next(0, 8);
-                col = rnd.Next(0, 8);
+                ligne = rnd.Next(0, 9);
+                col = rnd.Next(0, 9);
             } while (this.SodukoControls[ligne, col].Value != 0);
 
             int xligne, xcol;
 
             do
             {
-                xligne = rnd.Next(0, 8);
-                xcol = rnd.Next(0, 8);
+                xligne = rnd.Next(0, 9);
+                xcol = rnd.Next(0, 9);
             } while (this.SodukoControls[xligne, xcol].Value == 0);
 
             //setting the empty cells on ..
@@ -1002,7 +1003,9 @@ namespace AldaLia
             this.SodukoControls[xligne,xcol].Annotations = this.SodukoControls[xligne, xcol].Value.ToString();
             this.SodukoControls[8 - xligne, 8 - xcol].Annotations = this.SodukoControls[8 - xligne, 8 - xcol].Value.ToString();
             this.SodukoControls[xligne, xcol].Value = 0;
+            this.SodukoControls[xligne, xcol].Enabled = true;
             this.SodukoControls[8 - xligne, 8 - xcol].Value = 0;
+            this.SodukoControls[8 - xligne, 8 - xcol].Enabled = true;
 
         }
 
@@ -1117,12 +1120,12 @@ namespace AldaLia
                 srs.LabelPrg = this.labelGuessing;
                 if (srs.Solve(true))
                 {
-                    mySB = new SolidBrush(Color.Blue);
+                    mySB.Color = Color.Blue;
                     this.Invalidate();
                 }
                 else
                 {
-                    mySB = new SolidBrush(Color.Red);
+                    mySB.Color = Color.Red;
                     this.Invalidate();
                 }
             }
