@@ -351,11 +351,12 @@ namespace AldaLia
             int ligne1 = -1; int col1 = -1;
 
             // Tries deeper guesses; each time one fails, everything below this cell is undone and
-            // the cell moves to its next untried digit.
+            // the cell moves to its next untried digit, so the candidates are refreshed for it.
             do
             {
                 if (CurrentGuessLevel > MaximLevelGuess)
                     break;
+                MAJMatrixPosib();
                 /* Get the minimal number of possibilities to guess */
                 GetMatrixMinPOssiblities(ref ligne1, ref col1);
                 if (ligne1 == -1 || col1 == -1)

@@ -16,6 +16,16 @@ namespace AldaLia.Tests
                 Game.AssertSolved(grid);
                 var solved = Game.Values(grid);
                 Assert.All(Enumerable.Range(0, 81).Where(k => clues[k] != 0), k => Assert.Equal(clues[k], solved[k]));
+
+                // A File > New > Hard puzzle, row by row, that the guessing once filled with clashes.
+                string hard = "800100000010067040000008000000024970700000004049670000000400000060750090000006002";
+                for (int k = 0; k < 81; k++)
+                {
+                    grid[k % 9, k / 9].Value = hard[k] - '0';
+                    grid[k % 9, k / 9].Enabled = hard[k] == '0';
+                }
+                Game.Click(form, "File", "Solve");
+                Game.AssertSolved(grid);
             }
         }
 
