@@ -19,34 +19,34 @@ namespace AldaLia
 		/// </summary>
 		private SolidBrush mySB = new SolidBrush(Color.Blue) ; 
 		private System.Windows.Forms.MainMenu Options;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem menuItemFile;
 		private System.Windows.Forms.MenuItem menuItemCreate;
 		private System.Windows.Forms.MenuItem menuItemLoad;
 		private System.Windows.Forms.MenuItem menuItemSave;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem menuItemSeparatorLoad;
 		private System.Windows.Forms.MenuItem menuItemSaveSol;
 		private System.Windows.Forms.MenuItem menuItemExit;
 		private System.Windows.Forms.MenuItem menuItemSolve;
-		private System.Windows.Forms.MenuItem menuItemSolvesss;
-        private MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem menuItemSeparatorSolve;
+        private MenuItem menuItemAbout;
 
 		public string CurrentFileName ;
         private MenuItem menuItemNew;
-        private MenuItem menuItem4;
-        private MenuItem menuItem5;
-        private MenuItem menuItem6;
-        private MenuItem menuItem7;
+        private MenuItem menuItemSeparatorCreate;
+        private MenuItem menuItemRestart;
+        private MenuItem menuItemHelp;
+        private MenuItem menuItemHint;
 		private MenuItem menuItemBlocked;
 		private Label labelGuessing;
         private MenuItem menuItemRules;
         private Size sizeTile;
-        private MenuItem menuItem9;
-        private MenuItem miNH;
-        private MenuItem miNM;
-        private MenuItem miNE;
-        private MenuItem Interactive;
-        private MenuItem menuItemInteractiveBasic;
+        private MenuItem menuItemSeparatorInteractive;
+        private MenuItem menuItemNewHard;
+        private MenuItem menuItemNewMedium;
+        private MenuItem menuItemNewEasy;
         private MenuItem menuItemInteractive;
+        private MenuItem menuItemInteractiveBasic;
+        private MenuItem menuItemInteractiveTotal;
 
         /// <summary>
         /// Grid size. It is static because the SodukoControls field initializer uses it to size the
@@ -173,7 +173,7 @@ namespace AldaLia
         public void ShowPopup(int ligne, int col)
         {
             ContextMenu pop = new ContextMenu();
-            bool checkinteractive = this.menuItemInteractive.Checked || this.menuItemInteractiveBasic.Checked;
+            bool checkinteractive = this.menuItemInteractiveTotal.Checked || this.menuItemInteractiveBasic.Checked;
 
             if (SodukoControls[ligne, col].Enabled)
             {
@@ -343,7 +343,7 @@ namespace AldaLia
                     else
                     {
                         SodukoControls[ligneclick, colclick].Value = int.Parse(it.Text);
-                        if (this.menuItemInteractive.Checked || this.menuItemInteractiveBasic.Checked)
+                        if (this.menuItemInteractiveTotal.Checked || this.menuItemInteractiveBasic.Checked)
                         {
                             SodukoControls[ligneclick, colclick].CheckDoublons();
                         }
@@ -351,7 +351,7 @@ namespace AldaLia
 
                     // Only "Total" mode pays for a full solve after each move. "Basic" mode stops
                     // at the popup filtering and CheckDoublons.
-                    if (this.menuItemInteractive.Checked)
+                    if (this.menuItemInteractiveTotal.Checked)
                     {
                         SodukoSolver srs = new SodukoSolver(SodukoControls, true);
                         srs.LabelPrg = this.labelGuessing;
@@ -624,51 +624,51 @@ namespace AldaLia
 		{
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(AldaLia.SodukoForm));
             this.Options = new System.Windows.Forms.MainMenu();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.menuItemFile = new System.Windows.Forms.MenuItem();
             this.menuItemExit = new System.Windows.Forms.MenuItem();
             this.menuItemSolve = new System.Windows.Forms.MenuItem();
-            this.menuItemSolvesss = new System.Windows.Forms.MenuItem();
+            this.menuItemSeparatorSolve = new System.Windows.Forms.MenuItem();
             this.menuItemSave = new System.Windows.Forms.MenuItem();
             this.menuItemLoad = new System.Windows.Forms.MenuItem();
-            this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.menuItemSeparatorLoad = new System.Windows.Forms.MenuItem();
             this.menuItemSaveSol = new System.Windows.Forms.MenuItem();
             this.menuItemCreate = new System.Windows.Forms.MenuItem();
-            this.menuItem4 = new System.Windows.Forms.MenuItem();
-            this.menuItem5 = new System.Windows.Forms.MenuItem();
+            this.menuItemSeparatorCreate = new System.Windows.Forms.MenuItem();
+            this.menuItemRestart = new System.Windows.Forms.MenuItem();
             this.menuItemNew = new System.Windows.Forms.MenuItem();
-            this.miNH = new System.Windows.Forms.MenuItem();
-            this.miNM = new System.Windows.Forms.MenuItem();
-            this.miNE = new System.Windows.Forms.MenuItem();
-            this.menuItem6 = new System.Windows.Forms.MenuItem();
+            this.menuItemNewHard = new System.Windows.Forms.MenuItem();
+            this.menuItemNewMedium = new System.Windows.Forms.MenuItem();
+            this.menuItemNewEasy = new System.Windows.Forms.MenuItem();
+            this.menuItemHelp = new System.Windows.Forms.MenuItem();
             this.menuItemBlocked = new System.Windows.Forms.MenuItem();
-            this.menuItem7 = new System.Windows.Forms.MenuItem();
+            this.menuItemHint = new System.Windows.Forms.MenuItem();
             this.menuItemRules = new System.Windows.Forms.MenuItem();
-            this.Interactive = new System.Windows.Forms.MenuItem();
-            this.menuItem9 = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.menuItemInteractive = new System.Windows.Forms.MenuItem();
+            this.menuItemSeparatorInteractive = new System.Windows.Forms.MenuItem();
+            this.menuItemAbout = new System.Windows.Forms.MenuItem();
             this.labelGuessing = new System.Windows.Forms.Label();
             this.menuItemInteractiveBasic = new System.Windows.Forms.MenuItem();
-            this.menuItemInteractive = new System.Windows.Forms.MenuItem();
+            this.menuItemInteractiveTotal = new System.Windows.Forms.MenuItem();
             // 
             // Options
             // 
-            this.Options.MenuItems.Add(this.menuItem1);
-            this.Options.MenuItems.Add(this.menuItem6);
+            this.Options.MenuItems.Add(this.menuItemFile);
+            this.Options.MenuItems.Add(this.menuItemHelp);
             // 
-            // menuItem1
+            // menuItemFile
             // 
-            this.menuItem1.MenuItems.Add(this.menuItemExit);
-            this.menuItem1.MenuItems.Add(this.menuItemSolve);
-            this.menuItem1.MenuItems.Add(this.menuItemSolvesss);
-            this.menuItem1.MenuItems.Add(this.menuItemSave);
-            this.menuItem1.MenuItems.Add(this.menuItemLoad);
-            this.menuItem1.MenuItems.Add(this.menuItem3);
-            this.menuItem1.MenuItems.Add(this.menuItemSaveSol);
-            this.menuItem1.MenuItems.Add(this.menuItemCreate);
-            this.menuItem1.MenuItems.Add(this.menuItem4);
-            this.menuItem1.MenuItems.Add(this.menuItem5);
-            this.menuItem1.MenuItems.Add(this.menuItemNew);
-            this.menuItem1.Text = "File";
+            this.menuItemFile.MenuItems.Add(this.menuItemExit);
+            this.menuItemFile.MenuItems.Add(this.menuItemSolve);
+            this.menuItemFile.MenuItems.Add(this.menuItemSeparatorSolve);
+            this.menuItemFile.MenuItems.Add(this.menuItemSave);
+            this.menuItemFile.MenuItems.Add(this.menuItemLoad);
+            this.menuItemFile.MenuItems.Add(this.menuItemSeparatorLoad);
+            this.menuItemFile.MenuItems.Add(this.menuItemSaveSol);
+            this.menuItemFile.MenuItems.Add(this.menuItemCreate);
+            this.menuItemFile.MenuItems.Add(this.menuItemSeparatorCreate);
+            this.menuItemFile.MenuItems.Add(this.menuItemRestart);
+            this.menuItemFile.MenuItems.Add(this.menuItemNew);
+            this.menuItemFile.Text = "File";
             // 
             // menuItemExit
             // 
@@ -680,10 +680,10 @@ namespace AldaLia
             this.menuItemSolve.Text = "Solve";
             this.menuItemSolve.Click += new System.EventHandler(this.menuItemSolve_Click);
             // 
-            // menuItemSolvesss
+            // menuItemSeparatorSolve
             // 
-            this.menuItemSolvesss.Text = "-";
-            this.menuItemSolvesss.Click += new System.EventHandler(this.MenuSolve);
+            this.menuItemSeparatorSolve.Text = "-";
+            this.menuItemSeparatorSolve.Click += new System.EventHandler(this.MenuSolve);
             // 
             // menuItemSave
             // 
@@ -695,9 +695,9 @@ namespace AldaLia
             this.menuItemLoad.Text = "Load";
             this.menuItemLoad.Click += new System.EventHandler(this.MenuLoad);
             // 
-            // menuItem3
+            // menuItemSeparatorLoad
             // 
-            this.menuItem3.Text = "-";
+            this.menuItemSeparatorLoad.Text = "-";
             // 
             // menuItemSaveSol
             // 
@@ -709,77 +709,77 @@ namespace AldaLia
             this.menuItemCreate.Text = "Create";
             this.menuItemCreate.Click += new System.EventHandler(this.MenuCreateSol);
             // 
-            // menuItem4
+            // menuItemSeparatorCreate
             // 
-            this.menuItem4.Text = "-";
+            this.menuItemSeparatorCreate.Text = "-";
             // 
-            // menuItem5
+            // menuItemRestart
             // 
-            this.menuItem5.Text = "Restart";
-            this.menuItem5.Click += new System.EventHandler(this.menuItem5_Click);
+            this.menuItemRestart.Text = "Restart";
+            this.menuItemRestart.Click += new System.EventHandler(this.menuItemRestart_Click);
             // 
             // menuItemNew
             // 
-            this.menuItemNew.MenuItems.Add(this.miNH);
-            this.menuItemNew.MenuItems.Add(this.miNM);
-            this.menuItemNew.MenuItems.Add(this.miNE);
+            this.menuItemNew.MenuItems.Add(this.menuItemNewHard);
+            this.menuItemNew.MenuItems.Add(this.menuItemNewMedium);
+            this.menuItemNew.MenuItems.Add(this.menuItemNewEasy);
             this.menuItemNew.Text = "New";
             // 
-            // miNH
+            // menuItemNewHard
             // 
-            this.miNH.Text = "Hard";
-            this.miNH.Click += new System.EventHandler(this.miNH_Click);
+            this.menuItemNewHard.Text = "Hard";
+            this.menuItemNewHard.Click += new System.EventHandler(this.menuItemNewHard_Click);
             // 
-            // miNM
+            // menuItemNewMedium
             // 
-            this.miNM.Text = "Medium";
-            this.miNM.Click += new System.EventHandler(this.miNM_Click);
+            this.menuItemNewMedium.Text = "Medium";
+            this.menuItemNewMedium.Click += new System.EventHandler(this.menuItemNewMedium_Click);
             // 
-            // miNE
+            // menuItemNewEasy
             // 
-            this.miNE.Text = "Easy";
-            this.miNE.Click += new System.EventHandler(this.miNE_Click);
+            this.menuItemNewEasy.Text = "Easy";
+            this.menuItemNewEasy.Click += new System.EventHandler(this.menuItemNewEasy_Click);
             // 
-            // menuItem6
+            // menuItemHelp
             // 
-            this.menuItem6.MenuItems.Add(this.menuItemBlocked);
-            this.menuItem6.MenuItems.Add(this.menuItem7);
-            this.menuItem6.MenuItems.Add(this.menuItemRules);
-            this.menuItem6.MenuItems.Add(this.Interactive);
-            this.menuItem6.MenuItems.Add(this.menuItem9);
-            this.menuItem6.MenuItems.Add(this.menuItem2);
-            this.menuItem6.Text = "Help";
+            this.menuItemHelp.MenuItems.Add(this.menuItemBlocked);
+            this.menuItemHelp.MenuItems.Add(this.menuItemHint);
+            this.menuItemHelp.MenuItems.Add(this.menuItemRules);
+            this.menuItemHelp.MenuItems.Add(this.menuItemInteractive);
+            this.menuItemHelp.MenuItems.Add(this.menuItemSeparatorInteractive);
+            this.menuItemHelp.MenuItems.Add(this.menuItemAbout);
+            this.menuItemHelp.Text = "Help";
             // 
             // menuItemBlocked
             // 
             this.menuItemBlocked.Text = "Blocked";
             this.menuItemBlocked.Click += new System.EventHandler(this.menuItemBlocked_Click);
             // 
-            // menuItem7
+            // menuItemHint
             // 
-            this.menuItem7.Text = "Hint";
-            this.menuItem7.Click += new System.EventHandler(this.menuItem7_Click);
+            this.menuItemHint.Text = "Hint";
+            this.menuItemHint.Click += new System.EventHandler(this.menuItemHint_Click);
             // 
             // menuItemRules
             // 
             this.menuItemRules.Text = "Rules";
             this.menuItemRules.Click += new System.EventHandler(this.menuItemRules_Click);
             // 
-            // Interactive
+            // menuItemInteractive
             // 
-            this.Interactive.MenuItems.Add(this.menuItemInteractiveBasic);
-            this.Interactive.MenuItems.Add(this.menuItemInteractive);
-            this.Interactive.Text = "Interactive";
-            this.Interactive.Click += new System.EventHandler(this.menuItemInteractive_Click);
+            this.menuItemInteractive.MenuItems.Add(this.menuItemInteractiveBasic);
+            this.menuItemInteractive.MenuItems.Add(this.menuItemInteractiveTotal);
+            this.menuItemInteractive.Text = "Interactive";
+            this.menuItemInteractive.Click += new System.EventHandler(this.menuItemInteractiveTotal_Click);
             // 
-            // menuItem9
+            // menuItemSeparatorInteractive
             // 
-            this.menuItem9.Text = "-";
+            this.menuItemSeparatorInteractive.Text = "-";
             // 
-            // menuItem2
+            // menuItemAbout
             // 
-            this.menuItem2.Text = "About";
-            this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+            this.menuItemAbout.Text = "About";
+            this.menuItemAbout.Click += new System.EventHandler(this.menuItemAbout_Click);
             // 
             // labelGuessing
             // 
@@ -792,10 +792,10 @@ namespace AldaLia
             this.menuItemInteractiveBasic.Text = "Basic";
             this.menuItemInteractiveBasic.Click += new System.EventHandler(this.menuItemInteractiveBasic_Click);
             // 
-            // menuItemInteractive
+            // menuItemInteractiveTotal
             // 
-            this.menuItemInteractive.Text = "Total";
-            this.menuItemInteractive.Click += new System.EventHandler(this.menuItemInteractive_Click);
+            this.menuItemInteractiveTotal.Text = "Total";
+            this.menuItemInteractiveTotal.Click += new System.EventHandler(this.menuItemInteractiveTotal_Click);
             // 
             // SodukoForm
             // 
@@ -1045,7 +1045,7 @@ namespace AldaLia
             return true;
         }
 
-        private void menuItem2_Click(object sender, EventArgs e)
+        private void menuItemAbout_Click(object sender, EventArgs e)
         {
             MessageBox.Show("Made by Author :)  \nauthor@mail.example\nhttp:\\\\puzzles.example");
         }
@@ -1053,7 +1053,7 @@ namespace AldaLia
         /// <summary>
         /// Restart clears only the editable cells, so the clues stay.
         /// </summary>
-        private void menuItem5_Click(object sender, EventArgs e)
+        private void menuItemRestart_Click(object sender, EventArgs e)
         {
             for (int i = 0; i < Level; i++)
             {
@@ -1072,7 +1072,7 @@ namespace AldaLia
         /// Fills in only the cells the solver finds to have a single possible value. Nothing
         /// changes when there are none.
         /// </summary>
-        private void menuItem7_Click(object sender, EventArgs e)
+        private void menuItemHint_Click(object sender, EventArgs e)
         {
 
             SodukoSolver srs = new SodukoSolver(SodukoControls, true);
@@ -1111,10 +1111,10 @@ namespace AldaLia
         /// The "Total" item toggles, and switching it on immediately sets the status colour from a
         /// solve.
         /// </summary>
-        private void menuItemInteractive_Click(object sender, EventArgs e)
+        private void menuItemInteractiveTotal_Click(object sender, EventArgs e)
         {
-            this.menuItemInteractive.Checked = !this.menuItemInteractive.Checked;
-            if (this.menuItemInteractive.Checked)
+            this.menuItemInteractiveTotal.Checked = !this.menuItemInteractiveTotal.Checked;
+            if (this.menuItemInteractiveTotal.Checked)
             {
                 SodukoSolver srs = new SodukoSolver(SodukoControls, true);
                 srs.LabelPrg = this.labelGuessing;
@@ -1153,17 +1153,17 @@ namespace AldaLia
             LoadFromArray(SodukoControls);
         }
 
-        private void miNE_Click(object sender, EventArgs e)
+        private void menuItemNewEasy_Click(object sender, EventArgs e)
         {
             this.MenuNew(1);
         }
 
-        private void miNM_Click(object sender, EventArgs e)
+        private void menuItemNewMedium_Click(object sender, EventArgs e)
         {
             this.MenuNew(2);
         }
 
-        private void miNH_Click(object sender, EventArgs e)
+        private void menuItemNewHard_Click(object sender, EventArgs e)
         {
             this.MenuNew(3);
         }
