@@ -17,7 +17,7 @@ namespace AldaLia
 		/// The background colour is used as a status signal. Blue means the grid is still solvable
 		/// in "Total" interactive mode, and red means it is not.
 		/// </summary>
-		private SolidBrush mySB = new SolidBrush(Color.Blue) ; 
+		private SolidBrush statusBrush = new SolidBrush(Color.Blue) ; 
 		private System.Windows.Forms.MainMenu Options;
 		private System.Windows.Forms.MenuItem menuItemFile;
 		private System.Windows.Forms.MenuItem menuItemCreate;
@@ -52,7 +52,7 @@ namespace AldaLia
         /// Grid size. It is static because the SodukoControls field initializer uses it to size the
         /// array.
         /// </summary>
-        private static int Level = 9;
+        private static int GridSize = 9;
 
 		public SodukoForm()
 		{
@@ -72,7 +72,7 @@ namespace AldaLia
 		{
 			System.Drawing.Graphics g = e.Graphics ;
 			
-			g.FillRectangle(mySB, this.ClientRectangle) ; 
+			g.FillRectangle(statusBrush, this.ClientRectangle) ; 
 			
 		}
 		protected override void OnClosed(EventArgs e)
@@ -81,12 +81,12 @@ namespace AldaLia
 
 
         /// <summary>
-        /// Returns false if any value repeats along this first index. The loop stops at Level - 1
+        /// Returns false if any value repeats along this first index. The loop stops at GridSize - 1
         /// because the last cell has nothing after it to compare with.
         /// </summary>
         public bool CheckLigne(int ligne)
         {
-            for (int i = 0; i < Level - 1; i++)
+            for (int i = 0; i < GridSize - 1; i++)
             {
                 if (this.CheckForDoublesLigne(ligne, i, false) != -1)
                 {
@@ -111,7 +111,7 @@ namespace AldaLia
 
             if (SodukoControls[_ligne, _col].Value == 0) return ret;
 
-            for (int i = k; i < Level; i++)
+            for (int i = k; i < GridSize; i++)
             {
                 if (i != _col && SodukoControls[_ligne, i].Value == SodukoControls[_ligne, _col].Value)
                 {
@@ -129,7 +129,7 @@ namespace AldaLia
         /// </summary>
         public bool CheckColonne(int col)
         {
-            for (int i = 0; i < Level - 1; i++)
+            for (int i = 0; i < GridSize - 1; i++)
             {
                 if (this.CheckForDoublesCol(i, col, false) != -1)
                 {
@@ -151,7 +151,7 @@ namespace AldaLia
 
             if (SodukoControls[_ligne, _col].Value == 0) return ret;
 
-            for (int i = k; i < Level; i++)
+            for (int i = k; i < GridSize; i++)
             {
                 if (i != _ligne && SodukoControls[i, _col].Value == SodukoControls[_ligne, _col].Value)
                 {
@@ -192,7 +192,7 @@ namespace AldaLia
 
                     if (checkinteractive)
                     {
-                        for (int j = 0; j < Level; j++)
+                        for (int j = 0; j < GridSize; j++)
                         {
                             if (col != j && SodukoControls[ligne, j].Value == i)
                             {
@@ -204,7 +204,7 @@ namespace AldaLia
 
                         if (it.Enabled)
                         {
-                            for (int j = 0; j < Level; j++)
+                            for (int j = 0; j < GridSize; j++)
                             {
                                 if (ligne != j && SodukoControls[j, col].Value == i)
                                 {
@@ -357,15 +357,15 @@ namespace AldaLia
                         srs.LabelPrg = this.labelGuessing;
                         if (srs.Solve(true))
                         {
-                            if (mySB.Color.Equals(Color.Red))
+                            if (statusBrush.Color.Equals(Color.Red))
                             {
-                                mySB.Color = Color.Blue;
+                                statusBrush.Color = Color.Blue;
                                 this.Invalidate();
                             }
                         }
-                        else if (mySB.Color.Equals(Color.Blue))
+                        else if (statusBrush.Color.Equals(Color.Blue))
                         {
-                            mySB.Color = Color.Red;
+                            statusBrush.Color = Color.Red;
                             this.Invalidate();
                         }
                     }
@@ -394,11 +394,11 @@ namespace AldaLia
         {
             bool gasit = true;
 
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
                 if (!gasit) break;
                 int sum = 0;
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     sum = sum + SodukoControls[i, j].Value;
                 }
@@ -406,11 +406,11 @@ namespace AldaLia
                     gasit = false;
             }
 
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
                 if (!gasit) break;
                 int sum = 0;
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     sum = sum + SodukoControls[j, i].Value;
                 }
@@ -465,27 +465,27 @@ namespace AldaLia
 					  };
 
         /// <summary>
-        /// Index j * Level + i reads pb1 row by row into lll[i, j], with i as the horizontal
+        /// Index j * GridSize + i reads pb1 row by row into grid[i, j], with i as the horizontal
         /// position. Clues become red, disabled cells, and empty cells stay green and editable.
         /// </summary>
-        private void LoadFromArray(SodukoElement[,] lll)
+        private void LoadFromArray(SodukoElement[,] grid)
         {
-            for (int j = 0; j < Level; j++)
+            for (int j = 0; j < GridSize; j++)
             {
-                for (int i = 0; i < Level; i++)
+                for (int i = 0; i < GridSize; i++)
                 {
-                    if (pb1[j * Level + i] != 0)
+                    if (pb1[j * GridSize + i] != 0)
                     {
-                        lll[i, j].Text = pb1[j * Level + i].ToString();
-                        lll[i, j].Enabled = false;
-                        lll[i, j].ForeColor = Color.Red;
-                        lll[i, j].Value = System.Int32.Parse(lll[i, j].Text);
+                        grid[i, j].Text = pb1[j * GridSize + i].ToString();
+                        grid[i, j].Enabled = false;
+                        grid[i, j].ForeColor = Color.Red;
+                        grid[i, j].Value = System.Int32.Parse(grid[i, j].Text);
                     }
                     else
                     {
-                        lll[i, j].Text = "";
-                        lll[i, j].Enabled = true;
-                        lll[i, j].ForeColor = Color.Green;
+                        grid[i, j].Text = "";
+                        grid[i, j].Enabled = true;
+                        grid[i, j].ForeColor = Color.Green;
                     }
                 }
             }
@@ -563,9 +563,9 @@ namespace AldaLia
         /// </summary>
         public void MenuSaveSol(Object sender, EventArgs e)
         {
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     if (SodukoControls[i, j].Value != 0)
                     {
@@ -809,9 +809,9 @@ namespace AldaLia
 
 
         /// <summary>
-        /// Declared after Level so the static grid size is known when this initializer runs.
+        /// Declared after GridSize so the static grid size is known when this initializer runs.
         /// </summary>
-        private SodukoElement[,] SodukoControls = new SodukoElement[Level,Level];
+        private SodukoElement[,] SodukoControls = new SodukoElement[GridSize,GridSize];
 
 
 		#endregion
@@ -830,9 +830,9 @@ namespace AldaLia
         /// </summary>
         public void ResetItems()
         {
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     SodukoControls[i, j].Value = 0;
                     SodukoControls[i, j].Annotations = "";
@@ -929,9 +929,9 @@ namespace AldaLia
 
             // Removed values were parked in Annotations, so the notes are wiped here. Every
             // remaining value becomes a fixed clue.
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     SodukoControls[i, j].Annotations = "";
                     if (SodukoControls[i, j].Value != 0)
@@ -1055,9 +1055,9 @@ namespace AldaLia
         /// </summary>
         private void menuItemRestart_Click(object sender, EventArgs e)
         {
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     if (SodukoControls[i, j].Enabled)
                     {
@@ -1120,12 +1120,12 @@ namespace AldaLia
                 srs.LabelPrg = this.labelGuessing;
                 if (srs.Solve(true))
                 {
-                    mySB.Color = Color.Blue;
+                    statusBrush.Color = Color.Blue;
                     this.Invalidate();
                 }
                 else
                 {
-                    mySB.Color = Color.Red;
+                    statusBrush.Color = Color.Red;
                     this.Invalidate();
                 }
             }
@@ -1140,9 +1140,9 @@ namespace AldaLia
         private void SodukoForm_Load(object sender, EventArgs e)
         {
             sizeTile = new Size(27, 27);
-            for (int i = 0; i < Level; i++)
+            for (int i = 0; i < GridSize; i++)
             {
-                for (int j = 0; j < Level; j++)
+                for (int j = 0; j < GridSize; j++)
                 {
                     SodukoControls[i, j] = new SodukoElement(i, j);
                     SodukoControls[i, j].Location = new Point(i * sizeTile.Width, j * sizeTile.Height);

@@ -32,7 +32,7 @@ namespace AldaLia.Tests
 
         public static Color Status(SodukoForm form)
         {
-            return ((SolidBrush)typeof(SodukoForm).GetField("mySB", Hidden).GetValue(form)).Color;
+            return ((SolidBrush)typeof(SodukoForm).GetField("statusBrush", Hidden).GetValue(form)).Color;
         }
 
         public static void Click(SodukoForm form, params string[] path)
