@@ -320,7 +320,7 @@ namespace AldaLia
         /// </summary>
         private bool Guess(int ligne, int col)
         {
-            bool sorti = true; ;
+            bool sorti = true;
             CurrentGuessLevel++;
             SetLabel("Guessing..." + CurrentGuessLevel.ToString());
             if (CurrentGuessLevel > MaximLevelGuess)

@@ -71,7 +71,6 @@ namespace AldaLia
 			{
 				m_Filename = _filename; 
 				m_writer = new System.Xml.XmlTextWriter(m_Filename,null);
-				StockageClass _sc = new StockageClass();
 			
 				try
 				{
@@ -128,7 +127,7 @@ namespace AldaLia
 					System.Xml.XmlNodeList l = x.ChildNodes;
 					foreach(System.Xml.XmlNode nl in l)
 					{
-						if (nl.LocalName.ToString()=="filename")
+						if (nl.LocalName=="filename")
 						{
 							foreach(System.Xml.XmlNode na in nl.Attributes)
 							{
